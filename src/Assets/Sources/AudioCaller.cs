@@ -1,0 +1,3 @@
+using UnityEngine;
+
+public enum AudioEvent {block, attack, death, pushed, move, hit, wilhelm};

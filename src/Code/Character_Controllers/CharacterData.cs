@@ -1,0 +1,39 @@
+using UnityEngine;
+
+public class CharacterData : MonoBehaviour
+{
+    public enum CharacterId
+    {
+        One,
+        Two
+    };
+
+    public CharacterId id;
+
+    // Use this for initialization
+    void Start()
+    {
+
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+
+    }
+
+	public string getPerkDescription (int perkNum)
+	{
+		return null;
+	}
+
+	public string getPerkFlavor (int perkNum)
+	{
+		return null;
+	}
+
+    public void SetData(CharacterId id)
+    {
+        this.id = id;
+    }
+}
