@@ -50,7 +50,7 @@ public class GameCameraMovement : MonoBehaviour {
 			Vector3 position =targetRotation * new Vector3(-10, -1, -46) + flyAroundCenter.position;
 			transform.rotation = targetRotation;
 			transform.position = position;
-		} else if(duelManager.GetGameState() == GameState.titleScreen  || duelManager.GetGameState() == GameState.createAccount) {
+		} else if(duelManager.GetGameState() == GameState.login  || duelManager.GetGameState() == GameState.createAccount) {
 			flyAroundX += Time.deltaTime * 1f;
 			flyAroundY = flyAroundY;
 			flyAroundY = ClampAngle(flyAroundY, 15, 15);

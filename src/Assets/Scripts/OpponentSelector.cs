@@ -138,7 +138,7 @@ public class OpponentSelector : MonoBehaviour {
 			for(int i=0; i<3; i++) {
 				
 				if(PersistentData.sessionId != -1) {
-					if(StatsSender.GetOpponentFetchState(screens[i].opponent.level) == OpponentFetchState.searching || StatsSender.GetOpponentFetchState(screens[i].opponent.level) == OpponentFetchState.initial) {
+					if(StatsSender.GetOpponentFetchState(screens[i].opponent.level) == OpponentFetchState.searching || StatsSender.GetOpponentFetchState(screens[i].opponent.level) == OpponentFetchState.uninitialized) {
 						GUI.contentColor = Color.black;
 						GUI.Label(new Rect(619,48+70*i,100,30), "Searching...");
 						continue;
@@ -164,7 +164,7 @@ public class OpponentSelector : MonoBehaviour {
 			
 			bool focusSearching = false;
 			if(PersistentData.sessionId != -1) {
-				if(StatsSender.GetOpponentFetchState(screens[focus].opponent.level) == OpponentFetchState.searching || StatsSender.GetOpponentFetchState(screens[focus].opponent.level) == OpponentFetchState.initial) {
+				if(StatsSender.GetOpponentFetchState(screens[focus].opponent.level) == OpponentFetchState.searching || StatsSender.GetOpponentFetchState(screens[focus].opponent.level) == OpponentFetchState.uninitialized) {
 					GUI.contentColor = Color.black;
 					GUI.Label(new Rect(170,200,100,30), "Searching...");
 					focusSearching = true;
@@ -395,7 +395,7 @@ public class OpponentSelector : MonoBehaviour {
 		Perk[] yourPerks = PersistentData.playerOneData.perks;
 		
 		// always active
-		if ( perk.conditions[effectIndex] == Perk.ConditionType.none) 
+		if ( perk.conditions[effectIndex] == Perk.ConditionType.always) 
 			return true;
 	
 		if ( perk.conditions[effectIndex] == Perk.ConditionType.clan_other 

@@ -145,7 +145,7 @@ public class PerkManager : MonoBehaviour {
 
 	public bool IsActiveAtStart(Perk perk, int effectIndex)
 	{
-		if(perk.conditions[effectIndex] == Perk.ConditionType.None) {
+		if(perk.conditions[effectIndex] == Perk.ConditionType.always) {
 			return true;
 		} 
 		else if(perk.conditions[effectIndex] == Perk.ConditionType.clan_other 

@@ -79,7 +79,7 @@ public class PlayerWarriorController : MonoBehaviour {
 	
 	void setAIAction ()
 	{
-		if(mainScript.GetState() == WarriorController.State.idle)
+		if(mainScript.GetState() == WarriorController.CharacterState.idle)
 		{
 			if(aiController == null) {
 				aiController = new AIController(mainScript);
