@@ -33,6 +33,7 @@ public class CharacterManager
 		tempData.perks = new Perk[perks.Length];
 		for(int i = 0; i < perks.Length; i++)
 		{
+			tempData.perks[i] = PerkFactory.GetPerk(perks[i]);
 		}
 		
 		return tempData;

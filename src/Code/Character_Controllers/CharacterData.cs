@@ -24,12 +24,12 @@ public class CharacterData : MonoBehaviour
 
 	public string getPerkDescription (int perkNum)
 	{
-		return null;
+		return CharacterManager.GetWarriorData((int)id + 1).perks[perkNum].description;
 	}
 
 	public string getPerkFlavor (int perkNum)
 	{
-		return null;
+		return CharacterManager.GetWarriorData((int)id + 1).perks[perkNum].flavorText;
 	}
 
     public void SetData(CharacterId id)

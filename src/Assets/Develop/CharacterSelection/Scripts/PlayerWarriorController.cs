@@ -13,6 +13,7 @@ public class PlayerWarriorController : MonoBehaviour {
 	{
 		mainScript = GetComponent<WarriorController>();
 		duelManager = (DuelManager) GameObject.FindObjectOfType(typeof(DuelManager));
+		isAI = isAI && PersistentData.players == 1;	// a second player plays by the keyboard
 		
 		if(isAI == true) {
 			aiController = new AIController(mainScript);
