@@ -29,6 +29,7 @@ public static class Commands
 				GUI.Click(rest);
 				Frames(1);
 				if (!GUI.Clicked) Engine.Print("No button: " + rest);
+				Frames(1);
 				break;
 			case "type":
 				GUI.Type(rest);

@@ -25,6 +25,7 @@ public static class Scenes
 	{
 		Application.LoadLevel(scene);
 		Engine.Frame();
+		Engine.Frame();
 	}
 
 	private static GameObject Go(string name, Transform parent = null, float x = 0, float y = 0, float z = 0)

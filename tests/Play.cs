@@ -47,5 +47,24 @@ public sealed class Play : IDisposable
 
 	public string Screen { get { return string.Join("\n", Engine.ScreenLines); } }
 
+	public static WarriorController Warrior(string name) { return GameObject.Find(name).GetComponent<WarriorController>(); }
+
+	// From the splash through the credits to a new character in the arena's intro.
+	public Play Create(string name = "Bjorn", string clan = "Clan of the Bear", string style = "Spearman", string religion = "Pagan")
+	{
+		if (PersistentData.gameState == GameState.credits) Do("wait 7.5", "click Start");
+		return Do("type " + name, "click Choose Perk...", "click " + clan, "click Choose Perk...", "click " + style,
+			"click Choose Perk...", "click " + religion, "click Done", "wait 4.5");
+	}
+
+	// Starts the duel; player one walks in and attacks (or stands) until a warrior dies.
+	public Play Fight(bool attack = true)
+	{
+		Do("press Continue", "axis Move " + (attack ? 1 : 0));
+		for (int i = 0; i < 400 && Warrior("PlayerOne").IsAlive() && Warrior("PlayerTwo").IsAlive(); i++)
+			Do(attack ? "press Slash" : "wait 0.1", "wait 0.4");
+		return Do("axis Move 0", "wait 1.5");
+	}
+
 	public void Dispose() { Server.Dispose(); }
 }

@@ -13,6 +13,7 @@ namespace UnityEngine
 		// The button or key is down during the next frame and up during the one after.
 		public static void Press(string name) { pressed[name] = Engine.FrameCount + 1; }
 		public static void SetAxis(string name, float value) { axes[name] = value; }
+		internal static void Reset() { pressed.Clear(); axes.Clear(); }
 
 		public static bool GetButtonDown(string name) { return pressed.TryGetValue(name, out int frame) && frame == Engine.FrameCount; }
 		public static bool GetButtonUp(string name) { return pressed.TryGetValue(name, out int frame) && frame + 1 == Engine.FrameCount; }

@@ -129,7 +129,9 @@ public class StatsSender : MonoBehaviour {
 				opponent.id = reply["id"].AsInt;
 				opponent.name = reply["name"];
 				opponent.level = reply["level"].AsInt;
-				opponent.creator = reply["creator"];
+				if(reply["creator"].Value.Length > 0) {
+					opponent.creator = reply["creator"];
+				}
 				string[] perkIds = reply["perks"].Value.Split(',');
 				opponent.perks = new Perk[perkIds.Length];
 				for(int p = 0; p < perkIds.Length; p++) {
