@@ -57,6 +57,21 @@ public sealed class Play : IDisposable
 			"click Choose Perk...", "click " + religion, "click Done", "wait 4.5");
 	}
 
+	// Two players at the keyboard, the duel started, both standing still.
+	public static Play Versus(string clan = "Clan of the Bear")
+	{
+		Play play = new Play("Menu");
+		play.Do("mouse versus up", "click Start").Create("Bjorn", clan).Do("press Continue");
+		return play;
+	}
+
+	// Puts the warriors this far apart, player one where he stands.
+	public Play Place(float distance)
+	{
+		Warrior("PlayerTwo").arenaAngle = Warrior("PlayerOne").arenaAngle + 2 * Math.Asin(distance / 2 / Warrior("PlayerOne").arenaSize);
+		return Do("wait 0.07");
+	}
+
 	// Starts the duel; player one walks in and attacks (or stands) until a warrior dies.
 	public Play Fight(bool attack = true)
 	{
