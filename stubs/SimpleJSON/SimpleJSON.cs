@@ -33,10 +33,8 @@ namespace SimpleJSON
 		}
 
 		public int AsInt { get { int.TryParse(Value, out int i); return i; } }
-		public bool AsBool { get { return element.ValueKind == JsonValueKind.True; } }
 
 		public static implicit operator string(JSONNode node) { return node.Value; }
-		public override string ToString() { return element.ValueKind == JsonValueKind.Undefined ? string.Empty : element.GetRawText(); }
 	}
 
 	public static class JSON

@@ -94,7 +94,7 @@ namespace UnityEngine
 		public Color color;
 		public Texture mainTexture;
 		public Shader shader;
-		public readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+		private readonly Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
 		public void SetTexture(string propertyName, Texture texture) { textures[propertyName] = texture; }
 	}
 

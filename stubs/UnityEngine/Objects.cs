@@ -30,8 +30,6 @@ namespace UnityEngine
 			GameObject go = target as GameObject ?? ((Component)target).gameObject;
 			go.keep = true;
 		}
-
-		public override string ToString() { return name + " (" + GetType().Name + ")"; }
 	}
 
 	public class GameObject : Object
@@ -77,8 +75,6 @@ namespace UnityEngine
 
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public Renderer renderer { get { return GetComponent<Renderer>(); } }
-		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
 	}
 
 	public class Component : Object

@@ -20,16 +20,11 @@ namespace UnityEngine
 		private readonly Task<string> request;
 		private string failure;
 
-		public WWW(string url) : this(url, null) { }
-
 		public WWW(string url, WWWForm form)
 		{
-			this.url = url;
 			request = Send(url, form);
 		}
 
-		public string url { get; private set; }
-		public bool isDone { get { return request.IsCompleted; } }
 		public string text { get { Wait(); return request.IsCompletedSuccessfully ? request.Result : string.Empty; } }
 		public string error { get { Wait(); return failure; } }
 
@@ -41,9 +36,7 @@ namespace UnityEngine
 
 		private async Task<string> Send(string url, WWWForm form)
 		{
-			using HttpResponseMessage response = form == null
-				? await client.GetAsync(url)
-				: await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
+			using HttpResponseMessage response = await client.PostAsync(url, new FormUrlEncodedContent(form.fields));
 			string body = await response.Content.ReadAsStringAsync();
 			if (!response.IsSuccessStatusCode) failure = (int)response.StatusCode + " " + response.ReasonPhrase;
 			return body;
