@@ -58,6 +58,7 @@ namespace UnityEngine
 
 		internal static void BeginFrame() { lines = new List<string>(); tooltip = string.Empty; }
 		internal static void EndFrame() { click = null; }
+		internal static void Reset() { click = typed = null; }
 
 		private static string Text(string text) { return (text ?? string.Empty).Replace("\n", " / "); }
 		private static string Name(Texture texture) { return texture == null ? "(none)" : texture.name; }
