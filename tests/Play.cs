@@ -12,6 +12,7 @@ using Xunit;
 public sealed class Play : IDisposable
 {
 	private static Dictionary<FieldInfo, object> initialStatics;
+	private static readonly Dictionary<IDictionary, Hashtable> initialEntries = new Dictionary<IDictionary, Hashtable>();
 	public readonly StatsServer.Server Server;
 	public readonly StringWriter Output = new StringWriter();
 
@@ -35,8 +36,16 @@ public sealed class Play : IDisposable
 				if (field.IsLiteral || field.IsInitOnly) continue;
 				if (first) initialStatics[field] = field.GetValue(null);
 				else field.SetValue(null, initialStatics[field]);
-				if (field.GetValue(null) is IDictionary dictionary) dictionary.Clear();
+				if (initialStatics[field] is IDictionary dictionary) RestoreEntries(dictionary, first);
 			}
+	}
+
+	// A dictionary that the game fills keeps its initial entries.
+	private static void RestoreEntries(IDictionary dictionary, bool first)
+	{
+		if (first) initialEntries[dictionary] = new Hashtable(dictionary);
+		dictionary.Clear();
+		foreach (DictionaryEntry entry in initialEntries[dictionary]) dictionary.Add(entry.Key, entry.Value);
 	}
 
 	public Play Do(params string[] commands)

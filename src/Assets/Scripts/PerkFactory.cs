@@ -11,9 +11,9 @@ public class PerkFactory
 		new int[] {9, 10, 11, 12, 13, 14, 15, 16, 17, 18, 19, 20, 21, 22, 23, 24, 25}
 	};
 
-	private static Dictionary<int, Perk> perks;
+	private static Dictionary<int, Perk> perks = CreatePerks();
 
-	private static void CreatePerks()
+	private static Dictionary<int, Perk> CreatePerks()
 	{
 		perks = new Dictionary<int, Perk>();
 		Add(0, 0, 0, "No Perk", "An empty perk slot", "Glory is yet to be won.", new int[0]);
@@ -75,6 +75,7 @@ public class PerkFactory
 			Perk.EffectType.Speed, 0.05f, Perk.ConditionType.charge);
 		Add(25, 5, 0, "Legend", "Damage +1, dominance +1", "The skalds already know his name.", new int[] {20},
 			Perk.EffectType.Damage, 1f, Perk.ConditionType.always, Perk.EffectType.Dominance, 1f, Perk.ConditionType.always);
+		return perks;
 	}
 
 	// effects: triples of effect type, strength and condition
@@ -102,8 +103,6 @@ public class PerkFactory
 
 	public static Perk GetPerk(int perkId)
 	{
-		if(perks == null)
-			CreatePerks();
 		if(!perks.ContainsKey(perkId))
 			return perks[0];
 		return perks[perkId];
@@ -111,7 +110,6 @@ public class PerkFactory
 
 	public static Perk GetPerk(string name)
 	{
-		GetPerk(0);
 		foreach(Perk perk in perks.Values)
 		{
 			if(perk.name == name)
