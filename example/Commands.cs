@@ -1,10 +1,17 @@
 // The player's input, typed: each command sets the input and runs the frames it takes.
 using System;
+using System.Diagnostics;
 using System.Globalization;
+using System.Threading;
 using UnityEngine;
 
 public static class Commands
 {
+	// Frames at the wall clock's pace, 30 a second, as Unity runs them; off, they run as fast as they go.
+	public static bool RealTime;
+	private static readonly Stopwatch clock = new Stopwatch();
+	private static long pacedFrames;
+
 	public const string Help = "wait SECONDS | press BUTTON | key KEY | axis NAME VALUE | click TEXT | type TEXT | mouse OBJECT enter|exit|up | message OBJECT METHOD ARG | look";
 
 	public static void Run(string line)
@@ -43,6 +50,7 @@ public static class Commands
 				break;
 			case "look":
 				foreach (string screenLine in Engine.ScreenLines) Engine.Print("  " + screenLine);
+				foreach (string viewLine in Engine.View()) Engine.Print("  " + viewLine);
 				break;
 			case "":
 				break;
@@ -60,8 +68,15 @@ public static class Commands
 		Frames(1);
 	}
 
-	private static void Frames(int count)
+	public static void Frames(int count)
 	{
-		for (int i = 0; i < count && !Engine.HasQuit; i++) Engine.Frame();
+		for (int i = 0; i < count && !Engine.HasQuit; i++)
+		{
+			Engine.Frame();
+			if (!RealTime) continue;
+			clock.Start();
+			long due = (long)(++pacedFrames * Engine.FrameTime * 1000);
+			if (due > clock.ElapsedMilliseconds) Thread.Sleep((int)(due - clock.ElapsedMilliseconds));
+		}
 	}
 }

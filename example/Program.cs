@@ -1,6 +1,7 @@
 // The start: runs the stats server stand-in, loads a scene (Splash unless named) and reads commands,
-// one a line, until the end of input or Application.Quit.
+// one a line, until the end of input or Application.Quit. Frames run in real time; while a player types, the game goes on.
 using System;
+using System.Threading.Tasks;
 using UnityEngine;
 
 public static class Program
@@ -11,9 +12,14 @@ public static class Program
 		{
 			Scenes.Register(server.Url);
 			Scenes.Start(args.Length > 0 ? args[0] : "Splash");
-			string line;
-			while (!Engine.HasQuit && (line = Console.ReadLine()) != null)
-				Commands.Run(line);
+			Commands.RealTime = true;
+			while (!Engine.HasQuit)
+			{
+				Task<string> line = Task.Run(Console.ReadLine);
+				while (!Console.IsInputRedirected && !line.IsCompleted && !Engine.HasQuit) Commands.Frames(1);
+				if (Engine.HasQuit || line.Result == null) break;
+				Commands.Run(line.Result);
+			}
 		}
 	}
 }

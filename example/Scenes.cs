@@ -275,9 +275,9 @@ public static class Scenes
 
 	private static ModelController Model<T>(string name, Camera camera, string model, float x, string[] animations, string[] animationNames) where T : ModelController, new()
 	{
-		ModelController controller = Go(name).AddComponent<T>();
+		ModelController controller = Go(name, null, x).AddComponent<T>();
 		controller.gameObject.AddComponent<AudioSource>().clip = new AudioClip(name + " theme");
-		controller.model = Go(model, null, x, 0, 0);
+		controller.model = Go(model, controller.transform);
 		controller.cam = camera;
 		controller.modelName = name;
 		controller.modelDescriptionShort = "A model of the game";

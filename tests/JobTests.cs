@@ -101,6 +101,8 @@ public class JobTests
 		Assert.DoesNotContain("DrawTexture: player info", play.Screen);
 		play.Do("press Show perks");
 		Assert.Contains("DrawTexture: player info", play.Screen);
+		play.Do("press Thrust");
+		Assert.Contains("Animation: PlayerOne plays thrust", play.View);
 		Assert.Contains("DrawTexture: momentum background", play.Screen);
 		play.Fight();
 		Assert.NotEqual(Play.Warrior("PlayerOne").IsAlive(), Play.Warrior("PlayerTwo").IsAlive());
@@ -142,6 +144,21 @@ public class JobTests
 		play.Do("press Continue");
 		Assert.Equal(GameState.selectOpponent, PersistentData.gameState);
 		Assert.Equal(0, Engine.Exceptions);
+	}
+
+	// The start runs frames at the wall clock's pace, by which the game times a match.
+	[Fact]
+	public void MatchTimeIsTheTimeTheDuelTook()
+	{
+		using Play play = new Play();
+		play.Create();
+		Commands.RealTime = true;
+		play.Do("press Continue");
+		float start = Time.time;
+		for (int i = 0; i < 600 && !play.Output.ToString().Contains("Time:"); i++) play.Do("wait 0.1");
+		Commands.RealTime = false;
+		int matchTime = int.Parse(play.Output.ToString().Split("Time:")[1].Split('\n')[0]);
+		Assert.InRange(matchTime, Time.time - start - 1, Time.time - start + 1);
 	}
 
 	[Fact]
@@ -247,10 +264,11 @@ public class JobTests
 		play.Do("click Row");
 		Assert.True(GameObject.Find("LongshipModel").animation.IsPlaying("row"));
 		play.Do("click Previous", "click Thrust");
-		Assert.True(GameObject.Find("WarriorModel").animation.IsPlaying("thrust"));
+		Assert.Contains("Animation: WarriorModel plays thrust", play.View);
 		play.Do("click Snow  on", "click Background color");
 		Assert.Contains("Button: Snow  off", play.Screen);
-		Assert.Equal(Color.red, Camera.main.backgroundColor);
+		Assert.Contains("Particles: Snow emitting", play.View);
+		Assert.Contains("Camera: Main Camera at (0.0, 0.0, -5.0), background RGBA(1.000, 0.000, 0.000, 1.000)", play.View);
 		float angle = Camera.main.transform.eulerAngles.y;
 		play.Do("axis Mouse X 100", "press Mouse Button 1", "axis Mouse Scrollwheel 1");
 		Assert.NotEqual(angle, Camera.main.transform.eulerAngles.y);

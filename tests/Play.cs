@@ -55,6 +55,7 @@ public sealed class Play : IDisposable
 	}
 
 	public string Screen { get { return string.Join("\n", Engine.ScreenLines); } }
+	public string View { get { return string.Join("\n", Engine.View()); } }
 
 	public static WarriorController Warrior(string name) { return GameObject.Find(name).GetComponent<WarriorController>(); }
 

@@ -49,6 +49,16 @@ namespace UnityEngine
 			}
 		}
 
+		internal string Clip
+		{
+			get
+			{
+				foreach (KeyValuePair<string, AnimationState> state in states)
+					if (state.Value.playing) return state.Key;
+				return null;
+			}
+		}
+
 		internal void Advance(float deltaTime)
 		{
 			foreach (AnimationState state in states.Values)
