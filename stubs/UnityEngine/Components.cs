@@ -39,16 +39,9 @@ namespace UnityEngine
 
 		public bool IsPlaying(string name) { AnimationState state = this[name]; return state != null && state.playing; }
 
-		public bool isPlaying
-		{
-			get
-			{
-				foreach (AnimationState state in states.Values)
-					if (state.playing) return true;
-				return false;
-			}
-		}
+		public bool isPlaying { get { return Clip != null; } }
 
+		// The clip that plays, if any (Play keeps one at a time).
 		internal string Clip
 		{
 			get
