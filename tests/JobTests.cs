@@ -188,6 +188,7 @@ public class JobTests
 		Assert.Contains("Label: Bjorn\nLabel: Medium - Glory x7.5, 200 exp", screen);
 		play.Do("axis Move 1", "axis Move 0", "click Next", "wait 0.1");
 		Assert.Equal("Bjorn", Play.Warrior("PlayerTwo").GetName());
+		Assert.Equal(2, PersistentData.difficulty);	// the Medium shown for level 1
 		Assert.Equal("Pagan", Play.Warrior("PlayerTwo").GetPerks()[2].name);
 		Assert.Equal(0, Engine.Exceptions);
 	}

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net.Http;
+using System.Reflection;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -22,7 +23,7 @@ public class RuleTests
 		Assert.Equal(5, Experience.GetLevel(100000));
 		Assert.True(Experience.IsLevelUp(1, 301));
 		Assert.False(Experience.IsLevelUp(5, 100000));
-		Assert.Equal(900, Experience.GetExpForLevel(3));
+		Assert.Equal(700, Experience.GetExpForLevel(3));
 		Assert.Equal(-1, Experience.GetExpForLevel(6));
 	}
 
@@ -42,6 +43,19 @@ public class RuleTests
 		Assert.Equal(660, Glory.GetTotalReward(Play.Warrior("PlayerOne"), 0));
 		Assert.Equal(new[] { 1, 0, 0, 0 }, Glory.GetPerformaceRewards());
 		Assert.Equal(new[] { 0, 1, 0, 0 }, Glory.GetFlairRewards());
+	}
+
+	[Fact]
+	public void AiCountersTheEnemysFavouriteAttack()
+	{
+		using Play play = new Play();
+		play.Create();
+		PersistentData.difficulty = 2;	// a medium opponent's
+		AIController ai = new AIController(Play.Warrior("PlayerTwo"));
+		for (int i = 0; i < 6; i++) ai.RegisterMove(WarriorController.Action.thrust);
+		float[] multiplyers = (float[])typeof(AIController).GetMethod("getEnemyMoveMultiplyers", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(ai, null);
+		// charge, slash, thrust: against thrusts the slash that beats them comes first
+		Assert.True(multiplyers[1] > multiplyers[2] && multiplyers[2] > multiplyers[0]);
 	}
 
 	[Fact]

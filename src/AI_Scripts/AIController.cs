@@ -439,22 +439,22 @@ public class AIController
         if (sum[2] <= 0)//predict if thrust count is 0, counter charge and slash
         {
             moveMultiply[0] *= 2f * amplifier;
-            moveMultiply[2] *= 0.5f / amplifier;
+            moveMultiply[1] *= 0.5f / amplifier;
         }
         else if (sum[2] <= 2)
         {
             moveMultiply[0] *= 1f;
-            moveMultiply[2] *= 1f;
+            moveMultiply[1] *= 1f;
         }
         else if (sum[2] <= 4)
         {
             moveMultiply[0] *= 0.5f / amplifier;
-            moveMultiply[2] *= 2f * amplifier;
+            moveMultiply[1] *= 2f * amplifier;
         }
         else
         {
             moveMultiply[0] *= 0.2f / amplifier;
-            moveMultiply[2] *= 5f * amplifier;
+            moveMultiply[1] *= 5f * amplifier;
         }
 
         return moveMultiply;

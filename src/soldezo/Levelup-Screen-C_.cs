@@ -165,9 +165,9 @@ public class LevelupScreen : MonoBehaviour
 	
 	private void Finish()
 	{
-		if (focus >= 0)
+		if (focus >= 0 || perks.Length == 0)
 		{
-			newPerk = perks[focus];
+			newPerk = perks.Length > 0 ? perks[focus] : PerkFactory.GetPerk(0);	// nothing left to pick: an empty slot
 			Perk[] perkArray = new Perk[(PersistentData.playerOneData.perks.Length + 1)];
 			for (int i = 0; i < PersistentData.playerOneData.perks.Length; i++)
 			{

@@ -278,6 +278,8 @@ public class CharacterCreator : MonoBehaviour {
 	private bool validatePerks()
 	{
 		bool ret = true;
+		int openSlot = perkSlot;
+		perkSlot = -1;	// the open slot's perk counts too
 		for(int i = 0; i < perks.Length; i++)
 		{
 			if(selectedPerks[i] && !perkPreconditionsMet(perks[i].perkId))
@@ -286,6 +288,7 @@ public class CharacterCreator : MonoBehaviour {
 				ret = false;
 			}
 		}
+		perkSlot = openSlot;
 		
 		return ret;
 	}

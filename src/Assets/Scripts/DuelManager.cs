@@ -286,7 +286,8 @@ public class DuelManager : MonoBehaviour {
 		Time.timeScale = 1f;
 		
 		isPaused = false;
-		ui.transform.position = new Vector3(0, 0, 0); // show ui
+		if(PersistentData.gameState == GameState.intro || PersistentData.gameState == GameState.outro || PersistentData.gameState == GameState.playing)
+			ui.transform.position = new Vector3(0, 0, 0); // show ui
 	}
 	
 	public void TogglePause() {

@@ -21,7 +21,7 @@ public class Experience
 		int exp = 0;
 		if(level > maxLevel) return -1;
 		for(; level > 1; level--) {
-			exp += (expForLevelOne + (level * expRisePerLevel));
+			exp += (expForLevelOne + ((level - 1) * expRisePerLevel));
 		}
 		return exp;
 		

@@ -335,7 +335,7 @@ public class OpponentSelector : MonoBehaviour {
 	
 	private void Finish () {
 		PersistentData.playerTwoData = screens[focus].opponent;
-		PersistentData.difficulty = difficultyLevels[focus, PersistentData.playerOneData.level];
+		PersistentData.difficulty = screens[focus].difficulty;
 		PersistentData.randomGloryBonus = screens[focus].randomGloryBonus;
 		Debug.Log("Random glory bonus set to " + PersistentData.randomGloryBonus);
 		isActive = false;

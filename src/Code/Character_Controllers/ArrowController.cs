@@ -3,13 +3,14 @@ using UnityEngine;
 public class ArrowController : MonoBehaviour
 {
     public GameObject playerOne, playerTwo;
-    private Shader shaderBw = Shader.Find("bwtoon");
-    private Shader shaderBumped = Shader.Find("Bumped Diffuse");
+    private Shader shaderBw;
+    private Shader shaderBumped;
 
     // Use this for initialization
     void Start()
     {
-
+        shaderBw = Shader.Find("bwtoon");
+        shaderBumped = Shader.Find("Bumped Diffuse");
     }
 
     // Update is called once per frame

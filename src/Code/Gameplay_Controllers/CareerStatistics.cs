@@ -89,6 +89,7 @@ public class CareerStatistics
             hitSelfTotal += enemyStats.hitsThrust[i];
             attacksBash[i] += playerStats.attacksBash[i];
             hitsBash[i] += playerStats.hitsBash[i];
+            hitSelfTotal += enemyStats.hitsBash[i];
         }
 
         damageTaken += playerStats.damageTaken;

@@ -94,7 +94,7 @@ public class LeaderboardScreen : MonoBehaviour
 				if ( playerMatches > 0 )
 				{
 					winRate = Mathf.RoundToInt ( 100 * ( Convert.ToInt32 ( PersistentData.playerStats[0] ) - Convert.ToInt32 ( PersistentData.playerStats[3] ) ) / 
-						playerMatches );
+						(float)playerMatches );
 				}
 				
 				GUI.Label( new Rect ( 120, 413, 250, 20 ), "Winning percantage: " + winRate + "%" );     
@@ -103,7 +103,7 @@ public class LeaderboardScreen : MonoBehaviour
 				int gloryPerCareer = 0;
 				if ( playerCareers > 0 )
 				{
-					gloryPerCareer = Mathf.RoundToInt ( Convert.ToInt32 ( PersistentData.playerStats[1] ) / playerCareers );
+					gloryPerCareer = Mathf.RoundToInt ( Convert.ToInt32 ( PersistentData.playerStats[1] ) / (float)playerCareers );
 				}
 				
 				GUI.Label( new Rect ( 120, 434, 250, 20 ), "Average Glory per Career: " + gloryPerCareer );     
@@ -134,11 +134,11 @@ public class LeaderboardScreen : MonoBehaviour
 					if ( totalMatches > 0 )
 					{
 						winRate = Mathf.RoundToInt ( 100 * ( Convert.ToInt32 ( PersistentData.generalStats[0] ) - Convert.ToInt32 ( PersistentData.generalStats[3] ) ) / 
-							totalMatches );
+							(float)totalMatches );
 					}
 					GUI.Label( new Rect ( 450, 413, 250, 20 ), "Winning percantage: " + winRate + "%" );     
 	
-					int gloryPerCareer = Mathf.RoundToInt ( Convert.ToInt32 ( PersistentData.generalStats[1] ) / Convert.ToInt32 ( PersistentData.generalStats[2] ) );
+					int gloryPerCareer = Mathf.RoundToInt ( Convert.ToInt32 ( PersistentData.generalStats[1] ) / (float)Convert.ToInt32 ( PersistentData.generalStats[2] ) );
 
 					GUI.Label( new Rect ( 450, 434, 250, 20 ), "Average Glory per Career: " + gloryPerCareer );     
 				}

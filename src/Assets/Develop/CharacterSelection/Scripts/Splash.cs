@@ -38,7 +38,7 @@ public class Splash : MonoBehaviour {
 		if(Time.time > splashTime) {
 			Camera.main.backgroundColor = Color.Lerp(Color.black, Color.white, (Time.time - splashTime)/ 2f);
 			Color c1 = presents.color;
-			c1.a = Mathf.Lerp(1, 0, Time.time - presentsInTime);
+			c1.a = Mathf.Lerp(1, 0, Time.time - splashTime);
 			presents.color = c1;
 			
 			if(isLoading == true) {
