@@ -44,7 +44,6 @@ public class GameCameraMovement : MonoBehaviour {
 		
 		if(duelManager.GetGameState() == GameState.characterCreation  || duelManager.GetGameState() == GameState.characterView) {
 			flyAroundX -= Time.deltaTime * 1f;
-			flyAroundY = flyAroundY;
 			flyAroundY = ClampAngle(flyAroundY, 13, 13);
 			Quaternion targetRotation = Quaternion.Euler(flyAroundY, flyAroundX, 0);
 			Vector3 position =targetRotation * new Vector3(-10, -1, -46) + flyAroundCenter.position;
@@ -52,7 +51,6 @@ public class GameCameraMovement : MonoBehaviour {
 			transform.position = position;
 		} else if(duelManager.GetGameState() == GameState.login  || duelManager.GetGameState() == GameState.createAccount) {
 			flyAroundX += Time.deltaTime * 1f;
-			flyAroundY = flyAroundY;
 			flyAroundY = ClampAngle(flyAroundY, 15, 15);
 			Quaternion targetRotation = Quaternion.Euler(flyAroundY, flyAroundX, 0);
 			Vector3 position =targetRotation * new Vector3(0, 0, -56) + flyAroundCenter.position;

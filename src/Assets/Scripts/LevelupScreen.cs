@@ -17,10 +17,6 @@ public class LevelupScreen : MonoBehaviour
 	private string detailsLabel = string.Empty;
 	private string detailsText = string.Empty;
 
-	public LevelupScreen()
-	{
-	}
-	
 	private void Start()
 	{
 		
@@ -102,7 +98,7 @@ public class LevelupScreen : MonoBehaviour
 			GUI.contentColor = Color.black;
 			
 			// Perk list
-			(perkListScrollPosition) = GUI.BeginScrollView(new Rect(52, 86, 250, 428), perkListScrollPosition, new Rect(52, 86, 230, 86 + (perks.Length * 40)),false, false);
+			perkListScrollPosition = GUI.BeginScrollView(new Rect(52, 86, 250, 428), perkListScrollPosition, new Rect(52, 86, 230, 86 + (perks.Length * 40)),false, false);
 			float yPos = 86;
 			for (int i = 0; i < perks.Length; i++)
 			{
@@ -147,7 +143,7 @@ public class LevelupScreen : MonoBehaviour
 			}
 			GUI.contentColor = Color.black;
 			
-			for (int i = 0; i < (PersistentData.playerOneData.perks.Length); i++)
+			for (int i = 0; i < PersistentData.playerOneData.perks.Length; i++)
 			{
 				if (PersistentData.playerOneData.perks[i].perkId > 0)
 				{
@@ -168,12 +164,12 @@ public class LevelupScreen : MonoBehaviour
 		if (focus >= 0 || perks.Length == 0)
 		{
 			newPerk = perks.Length > 0 ? perks[focus] : PerkFactory.GetPerk(0);	// nothing left to pick: an empty slot
-			Perk[] perkArray = new Perk[(PersistentData.playerOneData.perks.Length + 1)];
+			Perk[] perkArray = new Perk[PersistentData.playerOneData.perks.Length + 1];
 			for (int i = 0; i < PersistentData.playerOneData.perks.Length; i++)
 			{
 				perkArray[i] = PersistentData.playerOneData.perks[i];
 			}
-			perkArray[(perkArray.Length - 1)] = newPerk;
+			perkArray[perkArray.Length - 1] = newPerk;
 			PersistentData.playerOneData.perks = perkArray;
 			GameObject.Find("StatsSender").GetComponent<StatsSender>().UpdateCharacter(0, 0, 0, 1);
 			isActive = false;

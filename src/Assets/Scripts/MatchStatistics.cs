@@ -47,10 +47,6 @@ public class MatchStatistics
 
 	public double maxAngle = -1;
 
-	public MatchStatistics()
-	{
-	}
-
 	public override string ToString()
 	{
 		String result = String.Empty;
@@ -83,7 +79,7 @@ public class MatchStatistics
 		}
 		else
 		{
-			return (float)(totalHits) / (float)(totalAttacks);
+			return (float)totalHits / totalAttacks;
 		}
 	}
 

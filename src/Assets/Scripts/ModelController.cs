@@ -19,10 +19,6 @@ public class ModelController : MonoBehaviour
 
 	private bool hasFocus;
 
-	public ModelController()
-	{
-	}
-
 	private void Start()
 	{
 		this.setAnimationSpeeds();

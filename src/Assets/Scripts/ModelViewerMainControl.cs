@@ -8,10 +8,6 @@ public class ModelViewerMainControl : MonoBehaviour
 
 	public int modelIndex;
 
-	public ModelViewerMainControl()
-	{
-	}
-
 	private void Start()
 	{
 		this.models[this.modelIndex].GetComponent<ModelController>().SetFocus(true);

@@ -40,8 +40,8 @@ public class MomentumBarController : MonoBehaviour
 	{
 		if ((PersistentData.gameState == GameState.playing) && !DuelManager.IsPaused())
 		{
-			float barWidth = this.momentumUnitInPixels * (float)HitResolver.GetMomentumMax();
-			float momentum = (float)HitResolver.GetMomentum();
+			float barWidth = this.momentumUnitInPixels * HitResolver.GetMomentumMax();
+			float momentum = HitResolver.GetMomentum();
 			if ((momentum < 5f) && (momentum > -5f))
 			{
 				this.momentumBarTexture = this.textureNeutral;

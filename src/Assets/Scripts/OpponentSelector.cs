@@ -311,7 +311,7 @@ public class OpponentSelector : MonoBehaviour {
 			int expNeeded = Experience.GetExpForLevel( PersistentData.playerOneData.level + 1);
 			string expToNext = " exp to next level: " + (expNeeded - PersistentData.playerOneData.experience);
 			
-			if(PersistentData.playerOneData.level >= 5) {
+			if(PersistentData.playerOneData.level >= Experience.maxLevel) {
 				expToNext = " Level cap reached";
 			}
 			

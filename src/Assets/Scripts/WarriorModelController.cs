@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class WarriorModelController : ModelController
 {
-	public WarriorModelController()
-	{
-	}
-
 	private void Update()
 	{
 		if (!this.model.animation.isPlaying)

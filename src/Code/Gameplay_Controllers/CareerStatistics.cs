@@ -46,7 +46,7 @@ public class CareerStatistics
         if (hits == 0)
             return 0;
 
-        return (float)hits / (float)attacks;
+        return (float)hits / attacks;
     }
 
     private int GetSum(int[] intArray)
